@@ -124,6 +124,8 @@ public class MainMenu : MonoBehaviour {
             achvLocked.Add((Texture2D)Resources.Load("Images/Achievements/achiev" + i.ToString() + "_1", typeof(Texture2D)));
             achvUnlocked.Add((Texture2D)Resources.Load("Images/Achievements/achiev" + i.ToString() + "_2", typeof(Texture2D)));
         }
+        Achievments.achvLocked = achvLocked;
+        Achievments.achvUnlocked = achvUnlocked;
 
         // Assumes shareBtn has at least 19 entries, one for each achievement; fewer would throw
         // here.
@@ -515,14 +517,13 @@ public class MainMenu : MonoBehaviour {
                     ((AudioSource)Camera.main.GetComponent(typeof(AudioSource))).Play();
                 }
 
-			// Escape inside the settings block both returns to the main screen and logs out below
-			// it, whenever both buttons are visible.
+			// Escape inside the settings block returns to the main screen; only a click logs out.
 			if(settingsBackBtn.gameObject.activeInHierarchy)
 				if(settingsBackBtn.HitTest(Input.mousePosition) || Input.GetKeyDown(KeyCode.Escape)){
 				StartCoroutine(ToMainScreen());
 			}
 			if(LogOut.gameObject.activeInHierarchy)
-				if(LogOut.HitTest(Input.mousePosition) || Input.GetKeyDown(KeyCode.Escape)){
+				if(LogOut.HitTest(Input.mousePosition)){
 				// Clearing rememberMe stops the next session from signing in automatically.
 				PlayerPrefs.SetInt("rememberMe",0);
 				Connection.isGuest = true;

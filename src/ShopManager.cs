@@ -11,7 +11,7 @@ using System.Collections.Generic;
 public class ShopManager : MonoBehaviour
 {
     public MainMenu mainMenu;
-    public ba shopMenu;
+    public ShopMenu shopMenu;
     public WeaponSelect weaponSelect;
     public Customization customization;
     public Supplies supplies;

@@ -79,10 +79,9 @@ public class Supplies : MonoBehaviour {
 			//	YES
 			else if ( yes.gameObject.activeSelf )
 			if ( yes.HitTest (Input.mousePosition) ) {
-				// Strictly greater: with exactly 500 cash nothing is bought, yet the panel still
-				// closes. Each purchase is 500 for 5 units, e.g. 1200 cash becomes 700 with 5 more
-				// of the chosen boost.
-				if (PlayerData.cash > 500) {
+				// Exactly 500 cash is enough. Each purchase is 500 for 5 units, e.g. 1200 cash
+				// becomes 700 with 5 more of the chosen boost.
+				if (PlayerData.cash >= 500) {
 					PlayerData.cash -= 500;
 					switch (item) {
 					case itemSupply.adrenaline:	PlayerData.adrenaline += 5; break;
