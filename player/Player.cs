@@ -103,9 +103,11 @@ public static class Player {
 			}
 	}
 
-	static void ShowMaterial(string path, Material m) {
-		Console.WriteLine("material " + path + ": " + Name(m) + " texture " + Name(m.mainTexture) + " offset " + m.mainTextureOffset + " color " + m.color
-			+ (m.GetMatrix("_MyProjector").m33 != 0 ? "\n  _MyProjector\n" + m.GetMatrix("_MyProjector") : ""));
+	static void ShowMaterial(string path, Material m) { Console.WriteLine("material " + path + ": " + Describe(m)); }
+
+	static string Describe(Material m) {
+		return Name(m) + " texture " + Name(m.mainTexture) + " offset " + m.mainTextureOffset + " color " + m.color
+			+ (m.GetMatrix("_MyProjector").m33 != 0 ? "\n  _MyProjector\n" + m.GetMatrix("_MyProjector") : "");
 	}
 
 	/// <summary>One object, active or not: its transform and its components' fields.</summary>
@@ -131,6 +133,7 @@ public static class Player {
 
 	static string Format(object value) {
 		if (value == null) return "null";
+		if (value is Material) return Describe((Material)value);
 		if (value is UnityEngine.Object) return Name((UnityEngine.Object)value);
 		if (value is string) return "\"" + ((string)value).Replace("\n", "\\n") + "\"";
 		if (value is Delegate) return ((Delegate)value).Method.Name;

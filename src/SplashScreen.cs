@@ -69,12 +69,12 @@ public class SplashScreen : MonoBehaviour
     private void ShowBack(float dT)
     {
         backColor.r = ((byte)(backColor.r + dT * 2500));
-        backMat.color = backColor;
         if (!(backColor.r < 250 - dT * 2500)) {
             backColor.r = 255;
             status = new CompilerGenerated.bi(ShowLogo);
         }
         backColor.b = backColor.g = backColor.r;
+        backMat.color = backColor;
     }
 
     private void ShowLogo(float dT)
