@@ -41,9 +41,7 @@ public class Connection : MonoBehaviour
 	/// <summary>The reply as a JSON object, or null when the request failed or the reply is not one.</summary>
 	static Dictionary<string, object> ReplyObject(WWW www)
 	{
-		if (!string.IsNullOrEmpty(www.error) || www.text == null) return null;
-		try { return MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>; }
-		catch (Exception) { return null; }
+		return string.IsNullOrEmpty(www.error) ? MiniJSON.Json.Deserialize(www.text) as Dictionary<string, object> : null;
 	}
 
 	/// <summary>Keeps the token and user id of a successful login; the callback parses the reply itself.</summary>
