@@ -234,7 +234,7 @@ public static class Scenes {
 		Transform buttons = (ws.mainButtons = Obj("mainButtons", ws.transform)).transform;
 		ws.purchaseBtn = Btn("purchaseBtn", buttons, 0.5f, 0.12f);
 		ws.equipBtn = Btn("equipBtn", buttons, 0.5f, 0.12f);
-		ws.customizeBtn = Btn("customizeBtn", buttons, 0.5f, 0.12f);
+		ws.customizeBtn = Btn("customizeBtn", buttons, 0.7f, 0.12f);
 		ws.backBtn = Btn("backBtn", buttons, 0.1f, 0.9f);
 		Customization cz = sm.customization = ws.customization = Obj("Customization", ws.transform, 0, 0, false).AddComponent<Customization>();
 		cz.damageBtn = Btn("damageBtn", cz.transform, 0.7f, 0.55f);

@@ -362,7 +362,8 @@ public class ShopManager : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((!itemManager.itemReady || busy))
+        // While busy only the notification is served, so closing it can clear busy.
+        if ((!itemManager.itemReady || busy && currentMenu != ShopStatus.notification))
             return;
         if ((UnityEngine.Input.GetMouseButtonUp(0) && moreCash.gameObject.activeInHierarchy && moreCash.HitTest(UnityEngine.Input.mousePosition) && currentMenu != ShopStatus.notification)) {
             StartCoroutine_Auto(ChangeStatus(ShopStatus.moreCash));
