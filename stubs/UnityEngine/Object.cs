@@ -85,7 +85,6 @@ namespace UnityEngine {
 		public Transform transform { get; private set; }
 		public bool activeSelf { get; internal set; }
 		public GameObject gameObject { get { return this; } }
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") {}
 
@@ -167,8 +166,6 @@ namespace UnityEngine {
 		}
 
 		public Transform root { get { return parent == null ? this : parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Vector3 lossyScale { get { return parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale); } }
 
@@ -203,7 +200,5 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-
-		public Transform Find(string path) { return FindChild(path); }
 	}
 }
