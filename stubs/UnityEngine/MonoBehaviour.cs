@@ -32,15 +32,19 @@ namespace UnityEngine {
 
 		/// <summary>Calls a message method such as "Update" by name, if the script has one.</summary>
 		internal object Send(string methodName) {
-			for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType) {
-				MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (m != null) {
-					try { return m.Invoke(this, null); }
-					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-				}
+			MethodInfo m;
+			if (!messages.TryGetValue((GetType(), methodName), out m)) {
+				for (Type t = GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+					m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				messages[(GetType(), methodName)] = m;
 			}
-			return null;
+			if (m == null) return null;
+			try { return m.Invoke(this, null); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}
+
+		/// <summary>Each script type's message methods, looked up once.</summary>
+		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 	}
 
 	public class YieldInstruction {}
