@@ -225,7 +225,7 @@ public class ItemManager : MonoBehaviour
         this.wheelSize = Mathf.Clamp(this.wheelSize, 0f, 15f);
         for (this.i = 0; this.i < this.guns.Length; this.i++)
         {
-            float z = -(15 - this.wheelSize) - Mathf.Cos(Mathf.Deg2Rad * ((this.i + this.equippedGun) * this.clickSize)) * this.wheelSize;
+            float z = -(15 - this.wheelSize) - Mathf.Cos(Mathf.Deg2Rad * ((this.i - this.equippedGun) * this.clickSize)) * this.wheelSize;
             Vector3 position = this.guns[this.i].transform.position;
             position.z = z;
             this.guns[this.i].transform.position = position;
@@ -257,7 +257,7 @@ public class ItemManager : MonoBehaviour
             }
             else
             {
-                float x3 = Mathf.Sin(Mathf.Deg2Rad * ((this.i + this.equippedGun) * this.clickSize)) * this.wheelSize;
+                float x3 = Mathf.Sin(Mathf.Deg2Rad * ((this.i - this.equippedGun) * this.clickSize)) * this.wheelSize;
                 Vector3 position4 = this.guns[this.i].transform.position;
                 position4.x = x3;
                 this.guns[this.i].transform.position = position4;

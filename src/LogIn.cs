@@ -155,6 +155,7 @@ public class Login : MonoBehaviour
                 PlayerPrefs.SetString("text1", this.password);
             }
             base.StartCoroutine(Connection.LogIn(this.userName, this.password, this.OnLogin));
+            this.status = null;
         }
         this.register.gameObject.SetActive(false);
     }

@@ -7,6 +7,9 @@ public class MenuTests : Game {
 		Guest();
 		AudioSource music = Camera.main.GetComponent<AudioSource>();
 		Assert.True(music.isPlaying);
+		Run("click settingsBtn", "key escape");
+		Assert.Equal("Shop", Engine.loadedLevel);
+		Assert.True(Shown("startBtn"));
 		Run("click settingsBtn", "click invertXON", "click invertYON", "click goreON", "click soundON", "click musicXON");
 		Assert.False(SettingData.invertX || SettingData.invertY || SettingData.gore || SettingData.sound || SettingData.music);
 		Assert.False(music.isPlaying);
