@@ -6,17 +6,17 @@ using System;
 /// </summary>
 public static class CompilerGenerated {
 	/// <summary>A status handler, called with Time.deltaTime in args[0].</summary>
-	public class bi : CallableAction {
-		public bi(Action<float> handler) : base(args => { handler(Convert.ToSingle(args[0])); return null; }) {}
+	public class FloatCallable : CallableAction {
+		public FloatCallable(Action<float> handler) : base(args => { handler(Convert.ToSingle(args[0])); return null; }) {}
 	}
 
 	/// <summary>A callback handed a string (saved JSON or a server reply) in args[0].</summary>
-	public class bd : CallableAction {
-		public bd(Action<string> handler) : base(args => { handler(args[0] as string); return null; }) {}
+	public class StringCallable : CallableAction {
+		public StringCallable(Action<string> handler) : base(args => { handler(args[0] as string); return null; }) {}
 	}
 
 	/// <summary>A callback with no arguments.</summary>
-	public class bf : CallableAction {
-		public bf(Action handler) : base(args => { handler(); return null; }) {}
+	public class VoidCallable : CallableAction {
+		public VoidCallable(Action handler) : base(args => { handler(); return null; }) {}
 	}
 }

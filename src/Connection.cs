@@ -79,7 +79,7 @@ public class Connection : MonoBehaviour
 	/// </summary>
 	public static IEnumerator LoadProgress(Action callback)
 	{
-		Boo.Lang.ICallable cb = callback == null ? null : new CompilerGenerated.bf(callback);
+		Boo.Lang.ICallable cb = callback == null ? null : new CompilerGenerated.VoidCallable(callback);
 		if (isGuest)
 		{
 			PlayerData.Load(cb);

@@ -64,7 +64,7 @@ public class Customization : MonoBehaviour {
 			PlayerData.cash -= price;
 			raiseLevel();
 			shopManager.weaponSelect.UpdateStatus();
-			PlayerData.Save(new CompilerGenerated.bd(shopManager.OnSave));
+			PlayerData.Save(new CompilerGenerated.StringCallable(shopManager.OnSave));
 		}
 		else {
 			shopManager.ShowNotification (

@@ -129,13 +129,13 @@ public class ShopManager : MonoBehaviour
             bgMat.mainTexture = bg1;
             itemManager.HideGuns();
             mainMenu.gameObject.SetActive(true);
-            status = new CompilerGenerated.bi(MainMenuUpdate);
+            status = new CompilerGenerated.FloatCallable(MainMenuUpdate);
         }
         else if (newStatus == ShopStatus.shopMenu) {
             bgMat.mainTexture = bg2;
             itemManager.ShowGuns();
             shopMenu.gameObject.SetActive(true);
-            status = new CompilerGenerated.bi(ShopMenu);
+            status = new CompilerGenerated.FloatCallable(ShopMenu);
         }
         else if (newStatus == ShopStatus.weaponSelect) {
             bgMat.mainTexture = bg2;
@@ -144,7 +144,7 @@ public class ShopManager : MonoBehaviour
             weaponSelect.mainButtons.SetActive(true);
             weaponSelect.customization.gameObject.SetActive(false);
             weaponSelect.gameObject.SetActive(true);
-            status = new CompilerGenerated.bi(WeaponSelection);
+            status = new CompilerGenerated.FloatCallable(WeaponSelection);
         }
         else if (newStatus == ShopStatus.customize) {
             bgMat.mainTexture = bg2;
@@ -152,21 +152,21 @@ public class ShopManager : MonoBehaviour
             weaponSelect.mainButtons.SetActive(false);
             weaponSelect.customization.gameObject.SetActive(true);
             weaponSelect.gameObject.SetActive(true);
-            status = new CompilerGenerated.bi(this.Customization);
+            status = new CompilerGenerated.FloatCallable(this.Customization);
         }
         else if (newStatus == ShopStatus.supplies) {
             bgMat.mainTexture = bg1;
             itemManager.HideGuns();
             supplies.gameObject.SetActive(true);
-            status = new CompilerGenerated.bi(this.Supplies);
+            status = new CompilerGenerated.FloatCallable(this.Supplies);
         }
         else if (newStatus == ShopStatus.notification) {
-            status = new CompilerGenerated.bi(Notif);
+            status = new CompilerGenerated.FloatCallable(Notif);
         }
         else if (newStatus == ShopStatus.moreCash) {
             itemManager.HideGuns();
             moreCashPage.SetActive(true);
-            status = new CompilerGenerated.bi(MoreCash);
+            status = new CompilerGenerated.FloatCallable(MoreCash);
         }
     }
 
@@ -221,7 +221,7 @@ public class ShopManager : MonoBehaviour
                     {
                         PlayerData.cash = PlayerData.cash + 500;
                         Achievments.CheckAchievement(AchievementIDs.theMan);
-                        PlayerData.Save(new CompilerGenerated.bd(this.OnSave));
+                        PlayerData.Save(new CompilerGenerated.StringCallable(this.OnSave));
                     }
                 }
                 else  {
@@ -253,7 +253,7 @@ public class ShopManager : MonoBehaviour
                     {
                         PlayerData.cash = PlayerData.cash + 2500;
                         Achievments.CheckAchievement(AchievementIDs.theMan);
-                        PlayerData.Save(new CompilerGenerated.bd(this.OnSave));
+                        PlayerData.Save(new CompilerGenerated.StringCallable(this.OnSave));
                     }
                 }
                 else  {
@@ -273,7 +273,7 @@ public class ShopManager : MonoBehaviour
     {
         busy = true;
         prevMenu2 = currentMenu;
-        StartCoroutine(Connection.SaveProgress(str, new CompilerGenerated.bd(OnProgressSaved)));
+        StartCoroutine(Connection.SaveProgress(str, new CompilerGenerated.StringCallable(OnProgressSaved)));
     }
 
     private void BuyCash5000(string res)
@@ -292,7 +292,7 @@ public class ShopManager : MonoBehaviour
                     {
                         PlayerData.cash = PlayerData.cash + 5000;
                         Achievments.CheckAchievement(AchievementIDs.theMan);
-                        PlayerData.Save(new CompilerGenerated.bd(this.OnSave));
+                        PlayerData.Save(new CompilerGenerated.StringCallable(this.OnSave));
                     }
                 }
                 else  {
@@ -317,19 +317,19 @@ public class ShopManager : MonoBehaviour
                     Color color500 = cash500.color;
                     color500.a = 0.25f;
                     cash500.color = color500;
-                    StartCoroutine(Connection.Purchase("1", "Buy 500 Cash", 1, new CompilerGenerated.bd(BuyCash500)));
+                    StartCoroutine(Connection.Purchase("1", "Buy 500 Cash", 1, new CompilerGenerated.StringCallable(BuyCash500)));
                 }
                 if (cash2500.HitTest(UnityEngine.Input.mousePosition)) {
                     Color color2500 = cash2500.color;
                     color2500.a = 0.25f;
                     cash2500.color = color2500;
-                    StartCoroutine(Connection.Purchase("2", "Buy 2500 Cash", 5, new CompilerGenerated.bd(BuyCash2500)));
+                    StartCoroutine(Connection.Purchase("2", "Buy 2500 Cash", 5, new CompilerGenerated.StringCallable(BuyCash2500)));
                 }
                 if (cash5000.HitTest(UnityEngine.Input.mousePosition)) {
                     Color color5000 = cash5000.color;
                     color5000.a = 0.25f;
                     cash5000.color = color5000;
-                    StartCoroutine(Connection.Purchase("3", "Buy 5000 Cash", 10, new CompilerGenerated.bd(BuyCash5000)));
+                    StartCoroutine(Connection.Purchase("3", "Buy 5000 Cash", 10, new CompilerGenerated.StringCallable(BuyCash5000)));
                 }
                 if ((moreCashBack.HitTest(UnityEngine.Input.mousePosition) || UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))) {
                     StartCoroutine_Auto(ChangeStatus(prevMenu));
@@ -378,7 +378,7 @@ public class ShopManager : MonoBehaviour
 
     internal void OnProgressSaved(string res)
     {
-        if (res == "404") ShowNotification("Connection Failure", "No Internet Connection", (ICallable)new CompilerGenerated.bf(() => busy = false)); else {
+        if (res == "404") ShowNotification("Connection Failure", "No Internet Connection", (ICallable)new CompilerGenerated.VoidCallable(() => busy = false)); else {
             HideNotification();
             busy = false;
         }

@@ -43,7 +43,7 @@ public class SplashScreen : MonoBehaviour
         splat.SetActive(false);
         backColor.r = backColor.b = backColor.g = 0;
         backMat.color = backColor;
-        status = new CompilerGenerated.bi(ShowGrid);
+        status = new CompilerGenerated.FloatCallable(ShowGrid);
     }
 
     private void ShowGrid(float dT)
@@ -52,7 +52,7 @@ public class SplashScreen : MonoBehaviour
         blackPosition.x = black.position.x + dT;
         black.position = blackPosition;
         if (black.position.x > 3)
-            status = new CompilerGenerated.bi(ShowFrame);
+            status = new CompilerGenerated.FloatCallable(ShowFrame);
     }
 
     private void ShowFrame(float dT)
@@ -61,7 +61,7 @@ public class SplashScreen : MonoBehaviour
         frameColor.a = frame.color.a + dT;
         frame.color = frameColor;
         if (!(frame.color.a < 1)) {
-            status = new CompilerGenerated.bi(ShowBack);
+            status = new CompilerGenerated.FloatCallable(ShowBack);
             splat.SetActive(true);
         }
     }
@@ -71,7 +71,7 @@ public class SplashScreen : MonoBehaviour
         backColor.r = ((byte)(backColor.r + dT * 2500));
         if (!(backColor.r < 250 - dT * 2500)) {
             backColor.r = 255;
-            status = new CompilerGenerated.bi(ShowLogo);
+            status = new CompilerGenerated.FloatCallable(ShowLogo);
         }
         backColor.b = backColor.g = backColor.r;
         backMat.color = backColor;
@@ -86,7 +86,7 @@ public class SplashScreen : MonoBehaviour
         ctr += dT * 0.25f;
         MonoBehaviour.print(ctr);
         if (ctr > 1)
-            status = new CompilerGenerated.bi(FadeLogo);
+            status = new CompilerGenerated.FloatCallable(FadeLogo);
     }
 
     private void FadeLogo(float dT)
@@ -99,7 +99,7 @@ public class SplashScreen : MonoBehaviour
             hiddenColor.a = 0;
             ((GUITexture)logo.GetComponentInChildren(typeof(GUITexture))).color = hiddenColor;
             ctr = 0;
-            status = new CompilerGenerated.bi(ShowLogo2);
+            status = new CompilerGenerated.FloatCallable(ShowLogo2);
         }
     }
 
@@ -114,7 +114,7 @@ public class SplashScreen : MonoBehaviour
             logoAl.color = fullColor;
             ctr += dT;
             if (ctr > 3)
-                status = new CompilerGenerated.bi(FadeOut);
+                status = new CompilerGenerated.FloatCallable(FadeOut);
         }
     }
 
@@ -126,7 +126,7 @@ public class SplashScreen : MonoBehaviour
         if (!(logoAl.color.a > 0)) {
             ctr = 0;
             audio.Play();
-            status = new CompilerGenerated.bi(ShowTitle);
+            status = new CompilerGenerated.FloatCallable(ShowTitle);
         }
     }
 

@@ -107,7 +107,7 @@ public class WeaponSelect : MonoBehaviour {
 		
 		StartCoroutine( Connection.SaveProgress ( str, (System.Action<string>)delegate (string res) {
 			if ( res == "404")
-				Camera.main.GetComponent<ShopManager>().ShowNotification("Connection Failure", "No Internet Connection", new CompilerGenerated.bf( delegate  { busy = false; } ) );
+				Camera.main.GetComponent<ShopManager>().ShowNotification("Connection Failure", "No Internet Connection", new CompilerGenerated.VoidCallable( delegate  { busy = false; } ) );
 			else { 
 				Camera.main.GetComponent<ShopManager>().HideNotification();
 				busy = false;
@@ -141,7 +141,7 @@ public class WeaponSelect : MonoBehaviour {
 					
 					// Progress is saved online only after a purchase; equipping changes
 					// PlayerData.primary without saving here.
-					PlayerData.Save (new CompilerGenerated.bd(OnSave));
+					PlayerData.Save (new CompilerGenerated.StringCallable(OnSave));
 				}
 				else {
 					shopManager.ShowNotification (
