@@ -32,7 +32,7 @@ public class ShopManager : MonoBehaviour
     public ShopStatus currentMenu;
     private ICallable status;
     private ShopStatus prevMenu;
-    private ShopStatus prevMenu2;
+    private ShopStatus menuBeforeNotif;
     private int prevCash;
     private GUIText cashText;
     private bool busy;
@@ -69,12 +69,12 @@ public class ShopManager : MonoBehaviour
 
     public virtual void ShowNotification(string text1, string text2, ICallable OnOK)
     {
-        ShowNotification(text1, text2, (Texture2D)null, OnOK);
+        ShowNotification(text1, text2, null, OnOK);
     }
 
     public virtual void ShowNotification(string text1, string text2, bool showBackBtn)
     {
-        ShowNotification(text1, text2, (Texture2D)null, (ICallable)null, showBackBtn);
+        ShowNotification(text1, text2, null, null, showBackBtn);
     }
 
     public virtual void ShowNotification(string text1, string text2, Texture2D pic, ICallable OnOK)
@@ -86,7 +86,7 @@ public class ShopManager : MonoBehaviour
     {
         notifOK = OnOK;
         notification.transform.FindChild("BackBtn").gameObject.SetActive(showBackBtn);
-        if ((pic == (UnityEngine.Texture2D)null)) {
+        if (pic == null) {
             notification.transform.FindChild("Pic").guiTexture.enabled = false;
             notification.transform.FindChild("Pic/Side Text").guiText.text = string.Empty;
             notification.transform.FindChild("Top Text").guiText.text = text1;
@@ -107,7 +107,7 @@ public class ShopManager : MonoBehaviour
     {
         MonoBehaviour.print("Notif Hide");
         notification.SetActive(false);
-        StartCoroutine_Auto(ChangeStatus(prevMenu2));
+        StartCoroutine_Auto(ChangeStatus(menuBeforeNotif));
     }
 
     public virtual IEnumerator ChangeStatus(ShopStatus newStatus)
@@ -116,7 +116,7 @@ public class ShopManager : MonoBehaviour
             yield break;
         yield return new WaitForSeconds(0.2f);
         if (newStatus == ShopStatus.notification)
-            prevMenu2 = currentMenu;
+            menuBeforeNotif = currentMenu;
         else if (currentMenu != ShopStatus.notification)
             prevMenu = currentMenu;
         currentMenu = newStatus;
@@ -175,12 +175,12 @@ public class ShopManager : MonoBehaviour
         if ((UnityEngine.Input.GetMouseButtonUp(0) && notification.transform.FindChild("BackBtn").guiTexture.HitTest(UnityEngine.Input.mousePosition))) {
             if ((notifOK != null)) {
                 notification.SetActive(false);
-                StartCoroutine_Auto(ChangeStatus(prevMenu2));
+                StartCoroutine_Auto(ChangeStatus(menuBeforeNotif));
                 notifOK.Call(new object[]{});
             }
             else  {
                 notification.SetActive(false);
-                StartCoroutine_Auto(ChangeStatus(prevMenu2));
+                StartCoroutine_Auto(ChangeStatus(menuBeforeNotif));
             }
         }
     }
@@ -207,17 +207,17 @@ public class ShopManager : MonoBehaviour
 
     private void BuyCash500(string res)
     {
-        Dictionary<string, object> jarray;
+        Dictionary<string, object> reply;
         if (res == "-1") {
-            ShowNotification("PURCHASE FAILED", "YOU NEED TO LOG IN BEFORE\nMAKING ANY PURCHASE", (ICallable)null);
+            ShowNotification("PURCHASE FAILED", "YOU NEED TO LOG IN BEFORE\nMAKING ANY PURCHASE", null);
         }
         else if (res == "404") {
-            ShowNotification("NO INTERNET CONNECTION", "PLEASE CHECK YOUR INTERNET CONNECTION", (ICallable)null);
+            ShowNotification("NO INTERNET CONNECTION", "PLEASE CHECK YOUR INTERNET CONNECTION", null);
         }
         else  {
             try {
-                jarray = MiniJSON.Json.Deserialize(res) as Dictionary<string, object>;
-                if (object.Equals(jarray["is_transaction_created"], "y")) {
+                reply = MiniJSON.Json.Deserialize(res) as Dictionary<string, object>;
+                if (object.Equals(reply["is_transaction_created"], "y")) {
                     {
                         PlayerData.cash = PlayerData.cash + 500;
                         Achievments.CheckAchievement(AchievementIDs.theMan);
@@ -225,11 +225,11 @@ public class ShopManager : MonoBehaviour
                     }
                 }
                 else  {
-                    ShowNotification("PURCHASE FAILED", (jarray["message"] as string).Replace(",", "\n"), (ICallable)null);
+                    ShowNotification("PURCHASE FAILED", (reply["message"] as string).Replace(",", "\n"), null);
                 }
             }
             catch (Exception err) {
-                ShowNotification("PURCHASE FAILED", err.Message, (ICallable)null);
+                ShowNotification("PURCHASE FAILED", err.Message, null);
             }
         }
         Color buttonColor = cash500.color;
@@ -239,17 +239,17 @@ public class ShopManager : MonoBehaviour
 
     private void BuyCash2500(string res)
     {
-        Dictionary<string, object> jarray;
+        Dictionary<string, object> reply;
         if (res == "-1") {
-            ShowNotification("PURCHASE FAILED", "YOU NEED TO LOG IN BEFORE\nMAKING ANY PURCHASE", (ICallable)null);
+            ShowNotification("PURCHASE FAILED", "YOU NEED TO LOG IN BEFORE\nMAKING ANY PURCHASE", null);
         }
         else if (res == "404") {
-            ShowNotification("NO INTERNET CONNECTION", "PLEASE CHECK YOUR INTERNET CONNECTION", (ICallable)null);
+            ShowNotification("NO INTERNET CONNECTION", "PLEASE CHECK YOUR INTERNET CONNECTION", null);
         }
         else  {
             try {
-                jarray = MiniJSON.Json.Deserialize(res) as Dictionary<string, object>;
-                if (object.Equals(jarray["is_transaction_created"], "y")) {
+                reply = MiniJSON.Json.Deserialize(res) as Dictionary<string, object>;
+                if (object.Equals(reply["is_transaction_created"], "y")) {
                     {
                         PlayerData.cash = PlayerData.cash + 2500;
                         Achievments.CheckAchievement(AchievementIDs.theMan);
@@ -257,11 +257,11 @@ public class ShopManager : MonoBehaviour
                     }
                 }
                 else  {
-                    ShowNotification("PURCHASE FAILED", (jarray["message"] as string).Replace(",", "\n"), (ICallable)null);
+                    ShowNotification("PURCHASE FAILED", (reply["message"] as string).Replace(",", "\n"), null);
                 }
             }
             catch (Exception err) {
-                ShowNotification("PURCHASE FAILED", err.Message, (ICallable)null);
+                ShowNotification("PURCHASE FAILED", err.Message, null);
             }
         }
         Color buttonColor = cash2500.color;
@@ -272,23 +272,23 @@ public class ShopManager : MonoBehaviour
     public virtual void OnSave(string str)
     {
         busy = true;
-        prevMenu2 = currentMenu;
+        menuBeforeNotif = currentMenu;
         StartCoroutine(Connection.SaveProgress(str, new CompilerGenerated.StringCallable(OnProgressSaved)));
     }
 
     private void BuyCash5000(string res)
     {
-        Dictionary<string, object> jarray;
+        Dictionary<string, object> reply;
         if (res == "-1") {
-            ShowNotification("PURCHASE FAILED", "YOU NEED TO LOG IN BEFORE\nMAKING ANY PURCHASE", (ICallable)null);
+            ShowNotification("PURCHASE FAILED", "YOU NEED TO LOG IN BEFORE\nMAKING ANY PURCHASE", null);
         }
         else if (res == "404") {
-            ShowNotification("NO INTERNET CONNECTION", "PLEASE CHECK YOUR INTERNET CONNECTION", (ICallable)null);
+            ShowNotification("NO INTERNET CONNECTION", "PLEASE CHECK YOUR INTERNET CONNECTION", null);
         }
         else  {
             try {
-                jarray = MiniJSON.Json.Deserialize(res) as Dictionary<string, object>;
-                if (object.Equals(jarray["is_transaction_created"], "y")) {
+                reply = MiniJSON.Json.Deserialize(res) as Dictionary<string, object>;
+                if (object.Equals(reply["is_transaction_created"], "y")) {
                     {
                         PlayerData.cash = PlayerData.cash + 5000;
                         Achievments.CheckAchievement(AchievementIDs.theMan);
@@ -296,11 +296,11 @@ public class ShopManager : MonoBehaviour
                     }
                 }
                 else  {
-                    ShowNotification("PURCHASE FAILED", (jarray["message"] as string).Replace(",", "\n"), (ICallable)null);
+                    ShowNotification("PURCHASE FAILED", (reply["message"] as string).Replace(",", "\n"), null);
                 }
             }
             catch (Exception err) {
-                ShowNotification("PURCHASE FAILED", err.Message, (ICallable)null);
+                ShowNotification("PURCHASE FAILED", err.Message, null);
             }
         }
         Color buttonColor = cash5000.color;
@@ -378,7 +378,7 @@ public class ShopManager : MonoBehaviour
 
     internal void OnProgressSaved(string res)
     {
-        if (res == "404") ShowNotification("Connection Failure", "No Internet Connection", (ICallable)new CompilerGenerated.VoidCallable(() => busy = false)); else {
+        if (res == "404") ShowNotification("Connection Failure", "No Internet Connection", new CompilerGenerated.VoidCallable(() => busy = false)); else {
             HideNotification();
             busy = false;
         }
