@@ -105,37 +105,34 @@ public class Login : MonoBehaviour
 
     public virtual void Start()
     {
-        float x = (float)Screen.height / 480f / ((float)Screen.width / 800f);
-        this.login.transform.localScale = new Vector3(x, this.login.transform.localScale.y, this.login.transform.localScale.z);
-        float x2 = this.login.transform.localScale.x;
-        float num = (float)Screen.width / x2;
-        this.textRect2 = new Rect(this.textRect.x / x2 * num, this.textRect.y * (float)Screen.height, this.textRect.width * num, this.textRect.height * (float)Screen.height);
-        this.passRect2 = new Rect(this.passRect.x / x2 * num, this.passRect.y * (float)Screen.height, this.passRect.width * num, this.passRect.height * (float)Screen.height);
-        this.userNameRect = new Rect(((float)this.usernameField.position.x - (float)this.usernameField.localScale.x * 0.5f) * (float)Screen.width, (1 - (float)this.usernameField.position.y - (float)this.usernameField.localScale.y * 0.5f) * (float)Screen.height, (float)this.usernameField.localScale.x * (float)Screen.width, (float)this.usernameField.localScale.y * (float)Screen.height);
-        this.emailRect = new Rect(((float)this.emailField.position.x - (float)this.emailField.localScale.x * 0.5f) * (float)Screen.width, (1 - (float)this.emailField.position.y - (float)this.emailField.localScale.y * 0.5f) * (float)Screen.height, (float)this.emailField.localScale.x * (float)Screen.width, (float)this.emailField.localScale.y * (float)Screen.height);
-        this.passwordRect = new Rect(((float)this.passwordField.position.x - (float)this.passwordField.localScale.x * 0.5f) * (float)Screen.width, (1 - (float)this.passwordField.position.y - (float)this.passwordField.localScale.y * 0.5f) * (float)Screen.height, (float)this.passwordField.localScale.x * (float)Screen.width, (float)this.passwordField.localScale.y * (float)Screen.height);
-        this.passwordConfirmRect = new Rect(((float)this.passwordConfirmField.position.x - (float)this.passwordConfirmField.localScale.x * 0.5f) * (float)Screen.width, (1 - (float)this.passwordConfirmField.position.y - (float)this.passwordConfirmField.localScale.y * 0.5f) * (float)Screen.height, (float)this.passwordConfirmField.localScale.x * (float)Screen.width, (float)this.passwordConfirmField.localScale.y * (float)Screen.height);
-        this.referalRect = new Rect(((float)this.referalField.position.x - (float)this.referalField.localScale.x * 0.5f) * (float)Screen.width, (1 - (float)this.referalField.position.y - (float)this.referalField.localScale.y * 0.5f) * (float)Screen.height, (float)this.referalField.localScale.x * (float)Screen.width, (float)this.referalField.localScale.y * (float)Screen.height);
-        this.logInBtn = ((GUITexture)this.login.transform.FindChild("btn_login").guiTexture);
+        this.login.transform.localScale = new Vector3(Screen.height / 480f / (Screen.width / 800f), this.login.transform.localScale.y, this.login.transform.localScale.z);
+        float scaleX = this.login.transform.localScale.x;
+        float scaledWidth = Screen.width / scaleX;
+        this.textRect2 = new Rect(this.textRect.x / scaleX * scaledWidth, this.textRect.y * Screen.height, this.textRect.width * scaledWidth, this.textRect.height * Screen.height);
+        this.passRect2 = new Rect(this.passRect.x / scaleX * scaledWidth, this.passRect.y * Screen.height, this.passRect.width * scaledWidth, this.passRect.height * Screen.height);
+        this.userNameRect = new Rect((this.usernameField.position.x - this.usernameField.localScale.x * 0.5f) * Screen.width, (1 - this.usernameField.position.y - this.usernameField.localScale.y * 0.5f) * Screen.height, this.usernameField.localScale.x * Screen.width, this.usernameField.localScale.y * Screen.height);
+        this.emailRect = new Rect((this.emailField.position.x - this.emailField.localScale.x * 0.5f) * Screen.width, (1 - this.emailField.position.y - this.emailField.localScale.y * 0.5f) * Screen.height, this.emailField.localScale.x * Screen.width, this.emailField.localScale.y * Screen.height);
+        this.passwordRect = new Rect((this.passwordField.position.x - this.passwordField.localScale.x * 0.5f) * Screen.width, (1 - this.passwordField.position.y - this.passwordField.localScale.y * 0.5f) * Screen.height, this.passwordField.localScale.x * Screen.width, this.passwordField.localScale.y * Screen.height);
+        this.passwordConfirmRect = new Rect((this.passwordConfirmField.position.x - this.passwordConfirmField.localScale.x * 0.5f) * Screen.width, (1 - this.passwordConfirmField.position.y - this.passwordConfirmField.localScale.y * 0.5f) * Screen.height, this.passwordConfirmField.localScale.x * Screen.width, this.passwordConfirmField.localScale.y * Screen.height);
+        this.referalRect = new Rect((this.referalField.position.x - this.referalField.localScale.x * 0.5f) * Screen.width, (1 - this.referalField.position.y - this.referalField.localScale.y * 0.5f) * Screen.height, this.referalField.localScale.x * Screen.width, this.referalField.localScale.y * Screen.height);
+        this.logInBtn = this.login.transform.FindChild("btn_login").guiTexture;
         this.transformToPixelInset(this.logInBtn);
-        this.guestBtn = ((GUITexture)this.login.transform.FindChild("btn_guest").guiTexture);
+        this.guestBtn = this.login.transform.FindChild("btn_guest").guiTexture;
         this.transformToPixelInset(this.guestBtn);
-        this.rememberMeBox = ((GUITexture)this.login.transform.FindChild("btn_remember").guiTexture);
+        this.rememberMeBox = this.login.transform.FindChild("btn_remember").guiTexture;
         this.transformToPixelInset(this.rememberMeBox);
-        this.rememberMeTick = ((GUITexture)this.login.transform.FindChild("rememberMe").guiTexture);
+        this.rememberMeTick = this.login.transform.FindChild("rememberMe").guiTexture;
         this.transformToPixelInset(this.rememberMeTick);
-        this.createAccount = ((GUITexture)this.login.transform.FindChild("btn_register").guiTexture);
+        this.createAccount = this.login.transform.FindChild("btn_register").guiTexture;
         this.transformToPixelInset(this.createAccount);
         this.connecting = GameObject.Find("Connecting");
         this.connectingBox = this.connecting.transform.FindChild("Notification").transform;
-        this.backBtn = ((GUITexture)this.connectingBox.FindChild("BackBtn").guiTexture);
-        this.topText = ((GUIText)this.connectingBox.FindChild("Top Text").guiText);
-        this.btmText = ((GUIText)this.connectingBox.FindChild("Bottom Text").guiText);
+        this.backBtn = this.connectingBox.FindChild("BackBtn").guiTexture;
+        this.topText = this.connectingBox.FindChild("Top Text").guiText;
+        this.btmText = this.connectingBox.FindChild("Bottom Text").guiText;
         this.status = this.ShowingLogIn;
         this.connecting.SetActive(false);
-        Vector3 localScale2 = this.connectingBox.localScale;
-        float x3 = this.login.transform.localScale.x;
-        this.connectingBox.localScale = new Vector3(x3, localScale2.y, localScale2.z);
+        this.connectingBox.localScale = new Vector3(this.login.transform.localScale.x, this.connectingBox.localScale.y, this.connectingBox.localScale.z);
         if (PlayerPrefs.GetInt("rememberMe", 0) == 0)
         {
             this.rememberMeTick.gameObject.SetActive(false);
@@ -162,22 +159,22 @@ public class Login : MonoBehaviour
 
     private void transformToPixelInset(GUITexture image)
     {
-        float width = image.transform.localScale.x * (float)Screen.width * this.login.localScale.x;
+        float width = image.transform.localScale.x * Screen.width * this.login.localScale.x;
         Rect pixelInset = image.pixelInset;
         pixelInset.width = width;
         image.pixelInset = pixelInset;
-        float height = image.transform.localScale.y * (float)Screen.height;
-        Rect pixelInset2 = image.pixelInset;
-        pixelInset2.height = height;
-        image.pixelInset = pixelInset2;
+        float height = image.transform.localScale.y * Screen.height;
+        pixelInset = image.pixelInset;
+        pixelInset.height = height;
+        image.pixelInset = pixelInset;
         float x = -image.pixelInset.width / 2;
-        Rect pixelInset3 = image.pixelInset;
-        pixelInset3.x = x;
-        image.pixelInset = pixelInset3;
+        pixelInset = image.pixelInset;
+        pixelInset.x = x;
+        image.pixelInset = pixelInset;
         float y = -image.pixelInset.height / 2;
-        Rect pixelInset4 = image.pixelInset;
-        pixelInset4.y = y;
-        image.pixelInset = pixelInset4;
+        pixelInset = image.pixelInset;
+        pixelInset.y = y;
+        image.pixelInset = pixelInset;
         image.transform.localScale = Vector3.zero;
     }
 
@@ -345,13 +342,12 @@ public class Login : MonoBehaviour
                 else
                 {
                     this.topText.text = "Registration Failed";
-                    GUIText gUIText = this.btmText;
                     object obj = dictionary["message"];
                     if (!(obj is string))
                     {
                         obj = RuntimeServices.Coerce(obj, typeof(string));
                     }
-                    gUIText.text = (string)obj;
+                    this.btmText.text = (string)obj;
                     this.backBtn.gameObject.SetActive(true);
                     this.connecting.SetActive(true);
                     this.status = this.ShowingNotif;
