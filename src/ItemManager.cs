@@ -54,7 +54,7 @@ public class ItemManager : MonoBehaviour
         this.itemReady = false;
         this.cam = Camera.main.transform;
         this.gunGroup = new GameObject();
-        this.shopManager = (ShopManager)base.GetComponent<ShopManager>();
+        this.shopManager = base.GetComponent<ShopManager>();
         this.gunGroup.transform.position = Vector3.zero;
         for (this.i = 0; this.i < this.guns.Length; this.i++)
         {
@@ -190,20 +190,19 @@ public class ItemManager : MonoBehaviour
                 eulerAngles.y = y;
                 this.guns[this.i].transform.eulerAngles = eulerAngles;
                 float x = Mathf.Lerp(this.guns[this.i].transform.position.x, 0f, dT * 10);
-                Vector3 position2 = this.guns[this.i].transform.position;
-                position2.x = x;
-                this.guns[this.i].transform.position = position2;
+                position = this.guns[this.i].transform.position;
+                position.x = x;
+                this.guns[this.i].transform.position = position;
             }
             else
             {
-                float y2 = 45f;
-                Vector3 eulerAngles2 = this.guns[this.i].transform.eulerAngles;
-                eulerAngles2.y = y2;
-                this.guns[this.i].transform.eulerAngles = eulerAngles2;
-                float x2 = Mathf.Sin(Mathf.Deg2Rad * (-this.dragSize + (this.i + this.index) * this.clickSize)) * this.wheelSize;
-                Vector3 position3 = this.guns[this.i].transform.position;
-                position3.x = x2;
-                this.guns[this.i].transform.position = position3;
+                Vector3 eulerAngles = this.guns[this.i].transform.eulerAngles;
+                eulerAngles.y = 45f;
+                this.guns[this.i].transform.eulerAngles = eulerAngles;
+                float x = Mathf.Sin(Mathf.Deg2Rad * (-this.dragSize + (this.i + this.index) * this.clickSize)) * this.wheelSize;
+                position = this.guns[this.i].transform.position;
+                position.x = x;
+                this.guns[this.i].transform.position = position;
             }
         }
         if (this.selectWeaponRequest && this.selectedGun >= 0)
@@ -234,9 +233,9 @@ public class ItemManager : MonoBehaviour
                 if (this.shopManager.currentMenu == ShopStatus.customize)
                 {
                     float x = Mathf.Lerp(this.guns[this.i].transform.position.x, -2f, dT * 10);
-                    Vector3 position2 = this.guns[this.i].transform.position;
-                    position2.x = x;
-                    this.guns[this.i].transform.position = position2;
+                    position = this.guns[this.i].transform.position;
+                    position.x = x;
+                    this.guns[this.i].transform.position = position;
                     float y = Mathf.LerpAngle(this.guns[this.i].transform.eulerAngles.y, 140f, dT * 10);
                     Vector3 eulerAngles = this.guns[this.i].transform.eulerAngles;
                     eulerAngles.y = y;
@@ -244,23 +243,23 @@ public class ItemManager : MonoBehaviour
                 }
                 else
                 {
-                    float x2 = Mathf.Lerp(this.guns[this.i].transform.position.x, 0f, dT * 10);
-                    Vector3 position3 = this.guns[this.i].transform.position;
-                    position3.x = x2;
-                    this.guns[this.i].transform.position = position3;
-                    float y2 = this.guns[this.i].transform.eulerAngles.y + dT * 30;
-                    Vector3 eulerAngles2 = this.guns[this.i].transform.eulerAngles;
-                    eulerAngles2.y = y2;
-                    this.guns[this.i].transform.eulerAngles = eulerAngles2;
+                    float x = Mathf.Lerp(this.guns[this.i].transform.position.x, 0f, dT * 10);
+                    position = this.guns[this.i].transform.position;
+                    position.x = x;
+                    this.guns[this.i].transform.position = position;
+                    float y = this.guns[this.i].transform.eulerAngles.y + dT * 30;
+                    Vector3 eulerAngles = this.guns[this.i].transform.eulerAngles;
+                    eulerAngles.y = y;
+                    this.guns[this.i].transform.eulerAngles = eulerAngles;
                 }
                 this.guns[this.i].gameObject.SetActive(true);
             }
             else
             {
-                float x3 = Mathf.Sin(Mathf.Deg2Rad * ((this.i - this.equippedGun) * this.clickSize)) * this.wheelSize;
-                Vector3 position4 = this.guns[this.i].transform.position;
-                position4.x = x3;
-                this.guns[this.i].transform.position = position4;
+                float x = Mathf.Sin(Mathf.Deg2Rad * ((this.i - this.equippedGun) * this.clickSize)) * this.wheelSize;
+                position = this.guns[this.i].transform.position;
+                position.x = x;
+                this.guns[this.i].transform.position = position;
                 if (!(this.wheelSize >= 1))
                 {
                     this.guns[this.i].gameObject.SetActive(false);
