@@ -119,7 +119,7 @@ public class MainMenu : MonoBehaviour {
 
         // Loads achievement images 1 to 19 into index 0 to 18; suffix _1 is the locked image and
         // _2 the unlocked one.
-        for (int i = 1; i < 20; i++)
+        for (int i = 1; i <= (int)AchievementIDs.maxValue; i++)
         {
             achvLocked.Add((Texture2D)Resources.Load("Images/Achievements/achiev" + i.ToString() + "_1", typeof(Texture2D)));
             achvUnlocked.Add((Texture2D)Resources.Load("Images/Achievements/achiev" + i.ToString() + "_2", typeof(Texture2D)));
@@ -129,7 +129,7 @@ public class MainMenu : MonoBehaviour {
 
         // Assumes shareBtn has at least 19 entries, one for each achievement; fewer would throw
         // here.
-        for (int i = 0; i < 19; i++)
+        for (int i = 0; i < (int)AchievementIDs.maxValue; i++)
             shareBtn[i].gameObject.SetActive(false);
 	}
 
@@ -145,9 +145,8 @@ public class MainMenu : MonoBehaviour {
 	IEnumerator ShowCredits(){
 		yield return new WaitForSeconds(.2f);
 		// Resets the credits scroll to offset 1 so the credits always start from the top.
-		int i = 1;
 		Vector2 tmp = creditMat.mainTextureOffset;
-		tmp.y = i;
+		tmp.y = 1;
 		creditMat.mainTextureOffset = tmp;
 		mainScreen.SetActive(false);
 		creditsScreen.SetActive(true);
@@ -158,9 +157,8 @@ public class MainMenu : MonoBehaviour {
     {
         yield return new WaitForSeconds(.2f);
         // Resets the credits material offset too, although this screen shows achievements.
-        int i = 1;
         Vector2 tmp = creditMat.mainTextureOffset;
-        tmp.y = i;
+        tmp.y = 1;
         creditMat.mainTextureOffset = tmp;
         mainScreen.SetActive(false);
         achieveScreen.SetActive(true);
@@ -336,9 +334,8 @@ public class MainMenu : MonoBehaviour {
 
 		// Once the offset drops below -0.25 the credits go back to 1 and scroll again.
 		if(!(creditMat.mainTextureOffset.y >= -.25f)){
-			int i = 1;
 			tmp = creditMat.mainTextureOffset;
-			tmp.y = i;
+			tmp.y = 1;
 			creditMat.mainTextureOffset = tmp;
 		}
 
