@@ -123,9 +123,9 @@ public class PlayerData : MonoBehaviour
 		{
 			// Matching is by substring, so a gun name contained in another gun's entry also
 			// matches it.
-			if ((Gun)guns[j] && (strArray[i] as string).IndexOf(((Gun)guns[j]).gameObject.name.Replace("(Clone)", String.Empty)) >= 0)
+			if ((Gun)guns[j] && strArray[i].IndexOf(((Gun)guns[j]).gameObject.name.Replace("(Clone)", String.Empty)) >= 0)
 			{
-				int levels = UnityBuiltins.parseInt((strArray[i] as string).Split(":"[0])[1]);
+				int levels = UnityBuiltins.parseInt(strArray[i].Split(":"[0])[1]);
 				// The starting gun always receives fixed levels, whatever is saved.
 				if (((Gun)guns[j]).gameObject.name == "Scout(Clone)")
 				{
@@ -144,7 +144,7 @@ public class PlayerData : MonoBehaviour
 			}
 			// currentGunStats takes the packed value of any entry whose text contains the primary
 			// name.
-			if ((strArray[i] as string).IndexOf(primary) >= 0) currentGunStats = UnityBuiltins.parseInt((strArray[i] as string).Split(":"[0])[1]);
+			if (strArray[i].IndexOf(primary) >= 0) currentGunStats = UnityBuiltins.parseInt(strArray[i].Split(":"[0])[1]);
 		}
 		// Items use two decimal digits each; the default 30303 gives 3 of each item.
 		int itemCounter = dict.ContainsKey("Items") ? Convert.ToInt32(dict["Items"]) : 30303;

@@ -105,7 +105,7 @@ public class WeaponSelect : MonoBehaviour {
 	public virtual void OnSave ( string str ) {
 		busy = true;
 		
-		StartCoroutine( Connection.SaveProgress ( str, (System.Action<string>)delegate (string res) {
+		StartCoroutine( Connection.SaveProgress ( str, delegate (string res) {
 			if ( res == "404")
 				Camera.main.GetComponent<ShopManager>().ShowNotification("Connection Failure", "No Internet Connection", new CompilerGenerated.VoidCallable( delegate  { busy = false; } ) );
 			else { 
@@ -166,7 +166,7 @@ public class WeaponSelect : MonoBehaviour {
 			if ( equipBtn.gameObject.activeSelf )
 			if ( equipBtn.HitTest ( Input.mousePosition ) ) {
 				shopManager.currentGun = shopManager.itemManager.EquipWeapon();
-				PlayerData.primary = (currentGun.gameObject.name as string).Replace("(Clone)", string.Empty);
+				PlayerData.primary = currentGun.gameObject.name.Replace("(Clone)", string.Empty);
 				(currentGun.audio).clip = currentGun.reloadSound;
 				(currentGun.audio).time = 1;
 				(currentGun.audio).Play();
