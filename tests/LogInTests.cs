@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 public class LogInTests : Game {
-	[Fact] // job 2
+	[Fact]
 	public void LogIn_ConnectsLoadsProgressAndOpensTheShop() {
 		Seed(Alice);
 		Engine.LoadLevel("LogIn");
@@ -20,7 +20,7 @@ public class LogInTests : Game {
 		Assert.Equal("777", Text("Cash"));
 	}
 
-	[Theory] // job 2: a short name, a wrong password, the server stopped ("404")
+	[Theory] // a short name, a wrong password, the server stopped ("404")
 	[InlineData("al", "pw", false, null, null)]
 	[InlineData("alice", "bad", false, "Wrong Username", "or Password")]
 	[InlineData("alice", "pw", true, "Connection Failure", "No Internet Connection")]
@@ -36,7 +36,7 @@ public class LogInTests : Game {
 		Assert.True(Shown("btn_login"));
 	}
 
-	[Fact] // job 3
+	[Fact]
 	public void RememberMe_LogsInByItselfNextTime() {
 		Seed(Alice);
 		Engine.LoadLevel("LogIn");
@@ -51,7 +51,7 @@ public class LogInTests : Game {
 		Assert.Equal("alice", Text("nameTag"));
 	}
 
-	[Fact] // job 4
+	[Fact]
 	public void Register_CreatesTheAccount_BackReturnsToLogIn() {
 		Engine.LoadLevel("LogIn");
 		Run("click btn_register", "click usernameField", "type bob", "click emailField", "type bob@x.org",
@@ -63,7 +63,7 @@ public class LogInTests : Game {
 		Assert.Equal("bob", Text("nameTag"));
 	}
 
-	[Theory] // job 4: passwords that differ, a taken name
+	[Theory] // passwords that differ, a taken name
 	[InlineData("pw2", "Password Mismatch")]
 	[InlineData("pw1", "Username already taken")]
 	public void Register_Failures(string confirm, string message) {
@@ -76,7 +76,7 @@ public class LogInTests : Game {
 		Assert.True(Shown("reg_btn"));
 	}
 
-	[Fact] // job 5
+	[Fact]
 	public void Guest_PlaysWithTheLocalSave() {
 		Guest("""{"Cash":1234}""");
 		Assert.Equal("Shop", Engine.loadedLevel);
@@ -84,7 +84,7 @@ public class LogInTests : Game {
 		Assert.Equal("1234", Text("Cash"));
 	}
 
-	[Fact] // job 7
+	[Fact]
 	public void LogOut_ReturnsToLogInAndClearsRememberMe() {
 		Seed(Alice);
 		Engine.LoadLevel("LogIn");

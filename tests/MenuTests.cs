@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 public class MenuTests : Game {
-	[Fact] // job 6
+	[Fact]
 	public void Settings_EachClickFlipsASetting_PackedIntoTheNextSave() {
 		Guest();
 		AudioSource music = Camera.main.GetComponent<AudioSource>();
@@ -20,7 +20,7 @@ public class MenuTests : Game {
 		Assert.Equal(10000L, Dat()["Settings"]);
 	}
 
-	[Fact] // job 8
+	[Fact]
 	public void Credits_ScrollDown_WrapBelowMinusAQuarter_AndGoBack() {
 		Guest();
 		Material credits = Any("credits").GetComponent<Renderer>().material;
@@ -39,7 +39,7 @@ public class MenuTests : Game {
 
 	static string Image(string name) => Any(name).GetComponent<GUITexture>().texture.name;
 
-	[Fact] // job 9
+	[Fact]
 	public void Achievements_ShowEachUnlockedOrLockedImage_OnTwoPages() {
 		Guest("""{"Achievements":262145}"""); // melonPopper and theMan
 		Run("click achieveBtn");
@@ -54,7 +54,7 @@ public class MenuTests : Game {
 		Assert.False(Shown("achieveScreen"));
 	}
 
-	[Fact] // job 10
+	[Fact]
 	public void Leaderboard_ShowsTheServersRowsAndOwnRank() {
 		Seed("""{"users":[{"username":"alice","password":"pw","full_name":"Alice A","highscore":"300"},{"username":"bob","password":"pw","highscore":"200"}]}""");
 		LogIn("bob", "pw");
@@ -66,7 +66,7 @@ public class MenuTests : Game {
 		Assert.True(Shown("startBtn"));
 	}
 
-	[Fact] // job 10: a guest is unlisted; an error reply notifies and goes back
+	[Fact] // a guest is unlisted; an error reply notifies and goes back
 	public void Leaderboard_GuestUnlisted_FailureNotifiesAndGoesBack() {
 		Guest();
 		Run("click highScoreBtn");
@@ -80,7 +80,7 @@ public class MenuTests : Game {
 		Assert.False(Shown("highScoreScreen"));
 	}
 
-	[Fact] // job 11
+	[Fact]
 	public void Exit_NoClosesThePrompt_YesQuits() {
 		Guest();
 		Run("key escape");

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 public class ProgressTests : Game {
-	[Fact] // job 18
+	[Fact]
 	public void Progress_AUsersSaveComesBackFromTheServer_AndGoesBackToIt() {
 		Seed("""{"users":[{"username":"carol","password":"pw","data":"{\"Cash\":777,\"Level\":4,\"Primary\":\"M24\",\"OwnedPrimary\":\"M24,\",\"GunStats\":\"M24:2030104,\",\"Items\":50403,\"Settings\":10101,\"Sensitivity\":70,\"Achievements\":2}"}]}""");
 		LogIn("carol", "pw");
@@ -18,7 +18,7 @@ public class ProgressTests : Game {
 		Assert.Contains("M24:2030104,", (string)saved["GunStats"]);
 	}
 
-	[Fact] // job 18: every packed field comes back as saved
+	[Fact] // every packed field comes back as saved
 	public void PlayerData_SaveThenLoad_RoundTripsThePackedFields() {
 		Guest();
 		Gun m24 = Any("M24(Clone)").GetComponent<Gun>();
@@ -46,7 +46,7 @@ public class ProgressTests : Game {
 		Assert.Equal(Enumerable.Range(0, Flags.Length).Select(i => i % 3 == 0), Flags.Select(f => (bool)f.GetValue(null)));
 	}
 
-	[Theory] // job 18: a server reply with empty or no data gives the defaults
+	[Theory] // a server reply with empty or no data gives the defaults
 	[InlineData("""{"data":""}""")]
 	[InlineData("""{"status":"101","message":"Not logged in"}""")]
 	public void PlayerData_LoadOfAnEmptyServerReply_GivesTheDefaults(string reply) {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 public class SceneryTests : Game {
-	[Fact] // job 1
+	[Fact]
 	public void Splash_PlaysItsSequence_ThenLoadsLogIn() {
 		Transform black = Any("black").transform, logo = Any("logo").transform;
 		GUITexture frame = Any("frame").GetComponent<GUITexture>(), logoAl = Any("logoAl").GetComponent<GUITexture>(), title = Any("title").GetComponent<GUITexture>();
@@ -29,7 +29,7 @@ public class SceneryTests : Game {
 		Assert.Equal(new Color(1, 1, 1, 1), back.color);
 	}
 
-	[Fact] // job 19
+	[Fact]
 	public void CasualtyCounter_CountsUpToItsMaximumAndStops() {
 		Guest();
 		TextMesh counter = Any("casualties").GetComponent<TextMesh>();
@@ -38,7 +38,7 @@ public class SceneryTests : Game {
 		Assert.Equal("500", counter.text);
 	}
 
-	[Theory] // job 20: the image from the server; a bad reply changes nothing
+	[Theory] // the image from the server; a bad reply changes nothing
 	[InlineData(true, "board")]
 	[InlineData(false, "adBoard")]
 	public void DynamicAds_ShowTheServersImage(bool serverUp, string texture) {
@@ -47,7 +47,7 @@ public class SceneryTests : Game {
 		Assert.Equal(texture, Any("adBoard").GetComponent<Renderer>().material.mainTexture.name);
 	}
 
-	[Fact] // job 21
+	[Fact]
 	public void Button_SizedFromTheLayout_PressedImage_ClickSound() {
 		Guest();
 		GUITexture button = Any("creditsBtn").GetComponent<GUITexture>();
@@ -65,7 +65,7 @@ public class SceneryTests : Game {
 		Assert.Equal(0, Any("creditBackBtn").GetComponent<AudioSource>().oneShots);
 	}
 
-	[Fact] // job 22
+	[Fact]
 	public void FixedAspectRatio_KeepsTheDesignRatio() {
 		Guest();
 		Vector3 scale = Any("FixedAspectRatio").transform.localScale;
@@ -78,7 +78,7 @@ public class SceneryTests : Game {
 		Assert.Equal(0.6944f, wide.transform.localScale.y, 3);
 	}
 
-	[Fact] // job 23
+	[Fact]
 	public void ProjectorScroller_ScrollsAndWrapsInZeroToOne() {
 		Guest();
 		Material clouds = Any("clouds").GetComponent<Projector>().material;
@@ -92,7 +92,7 @@ public class SceneryTests : Game {
 		Assert.Contains(offsets.Zip(offsets.Skip(1)), p => p.Second < p.First);
 	}
 
-	[Fact] // job 24
+	[Fact]
 	public void RotateAndRotator_TurnByTheirDegreesPerSecond() {
 		Guest();
 		Transform radar = Any("radar").transform, globe = Any("globe").transform;
@@ -106,7 +106,7 @@ public class SceneryTests : Game {
 		Assert.Equal(45, Mathf.Repeat(radar.eulerAngles.z - z, 360), 1);
 	}
 
-	[Fact] // job 25
+	[Fact]
 	public void LoadingScene_LoadsTheNextScene() {
 		PlayerData.nextScene = "LogIn";
 		Engine.LoadLevel("LoadingScreen");

@@ -5,7 +5,7 @@ public class ShopTests : Game {
 	static Gun Gun(string name) => Any(name + "(Clone)").GetComponent<Gun>();
 	static string Notice() => Text("Notification/Top Text") + " / " + Text("Notification/Bottom Text");
 
-	[Fact] // job 12
+	[Fact]
 	public void ShopMenu_ShowsCounts_GoesBack_AndPlaySavesAndLoadsTheGame() {
 		Guest("""{"Items":50403}""");
 		Run("click startBtn");
@@ -20,7 +20,7 @@ public class ShopTests : Game {
 		Assert.Equal(("Scout", 50403L), (Dat()["Primary"], Dat()["Items"]));
 	}
 
-	[Fact] // job 12: a failed save notifies; play works again after closing it
+	[Fact] // a failed save notifies; play works again after closing it
 	public void Play_FailedSaveNotifies_PlayAgainAfterClosingIt() {
 		Seed(Alice);
 		LogIn("alice", "pw");
@@ -34,7 +34,7 @@ public class ShopTests : Game {
 		Assert.Equal(777L, Saved("alice")["Cash"]);
 	}
 
-	[Fact] // job 13
+	[Fact]
 	public void WeaponSelect_TurnsTheWheel_EquipsCustomizesAndBuys() {
 		Guest("""{"Cash":5000,"OwnedPrimary":"M24,"}""");
 		Run("click startBtn", "click weaponBtn");
@@ -59,7 +59,7 @@ public class ShopTests : Game {
 		Assert.Equal("M24,Barrett,", Dat()["OwnedPrimary"]);
 	}
 
-	[Fact] // job 13 + 17: too little cash notifies; back returns to the page before it
+	[Fact] // too little cash notifies; back returns to the page before it
 	public void WeaponBuy_WithoutCash_Notifies_BackReturnsToTheWeaponPage() {
 		Guest();
 		Run("click startBtn", "click weaponBtn", "drag 300");
@@ -72,7 +72,7 @@ public class ShopTests : Game {
 		Assert.False(Shown("Notification"));
 	}
 
-	[Theory] // job 13: the name split and the stat figures
+	[Theory] // the name split and the stat figures
 	[InlineData("A_B", 7, 3, 2f, 1, "A", "B", "10", "2.5X")]
 	[InlineData("SCOUT", 6, 0, 2f, 3, " ", "SCOUT", "6", "5X")]
 	public void WeaponPage_SplitsTheNameAndFiguresTheStats(string code, int damage, int damageLevel, float zoom, int zoomLevel, string name1, string name2, string dmg, string zoomX) {
@@ -84,7 +84,7 @@ public class ShopTests : Game {
 		Assert.Equal((name1, name2, dmg, zoomX), (Any("gunName").GetComponent<GUIText>().text, Any("gunName2").GetComponent<GUIText>().text, stats[0], stats[3]));
 	}
 
-	[Fact] // job 14
+	[Fact]
 	public void Customize_RaisesLevelsForCash_ModelsAndStatsFollow_Saved() {
 		Guest("""{"Cash":3000,"OwnedPrimary":"M24,","Primary":"M24"}""");
 		Run("click startBtn", "click weaponBtn", "click customizeBtn", "click damageBtn", "click zoomBtn", "click stabilityBtn");
@@ -100,7 +100,7 @@ public class ShopTests : Game {
 		Assert.True(Shown("customizeBtn"));
 	}
 
-	[Theory] // job 14: at a level's maximum, or with too little cash, nothing is taken
+	[Theory] // at a level's maximum, or with too little cash, nothing is taken
 	[InlineData(5000, 10, false)]
 	[InlineData(999, 0, true)]
 	public void Customize_AtMaximumOrShortOfCash_TakesNothing(int cash, int level, bool notified) {
@@ -111,7 +111,7 @@ public class ShopTests : Game {
 		if (notified) Assert.Equal("NOT ENOUGH CASH / YOU NEED ATLEAST 1000\nTO UPGRADE THIS GUN", Notice());
 	}
 
-	[Fact] // job 14 + 17: a failed save's notification closes
+	[Fact] // a failed save's notification closes
 	public void Customize_FailedSave_NotificationCloses() {
 		Seed("""{"users":[{"username":"alice","password":"pw","data":"{\"Cash\":3000}"}]}""");
 		LogIn("alice", "pw");
@@ -124,7 +124,7 @@ public class ShopTests : Game {
 		Assert.True(Shown("damageBtn"));
 	}
 
-	[Fact] // job 15
+	[Fact]
 	public void Supplies_ConfirmAndBuyFiveForFiveHundred() {
 		Guest("""{"Cash":1200}""");
 		Run("click startBtn", "click suppliesBtn", "click magnumBtn");
@@ -138,7 +138,7 @@ public class ShopTests : Game {
 		Assert.Equal("X8", Text("itemSlot1"));
 	}
 
-	[Theory] // job 15: exactly 500 buys, less buys nothing
+	[Theory] // exactly 500 buys, less buys nothing
 	[InlineData(500, 0, 8)]
 	[InlineData(499, 499, 3)]
 	public void Supplies_YesNeedsFiveHundred(int cash, int left, int magnum) {
@@ -148,7 +148,7 @@ public class ShopTests : Game {
 		Assert.False(Shown("confirmation"));
 	}
 
-	[Fact] // job 16
+	[Fact]
 	public void MoreCash_AGuestMustLogInFirst() {
 		Guest();
 		Run("click CashTag", "click cash500");
@@ -158,7 +158,7 @@ public class ShopTests : Game {
 		Assert.Equal(0, PlayerData.cash);
 	}
 
-	[Fact] // job 16: unpaid shows the server's message; paid adds cash, unlocks theMan, saves on the server
+	[Fact] // unpaid shows the server's message; paid adds cash, unlocks theMan, saves on the server
 	public void MoreCash_UnpaidFails_PaidAddsCashAndSaves() {
 		Seed(Alice);
 		LogIn("alice", "pw");
@@ -173,7 +173,7 @@ public class ShopTests : Game {
 		Assert.Equal((8777L, 262144L), (Saved("alice")["Cash"], Saved("alice")["Achievements"]));
 	}
 
-	[Fact] // job 17
+	[Fact]
 	public void Notification_TextsOrPicture_BackReturnsAndRunsTheCallback() {
 		Guest();
 		ShopManager shop = Camera.main.GetComponent<ShopManager>();
