@@ -63,9 +63,9 @@ public class Login : MonoBehaviour
 
     private string password = string.Empty;
 
-    private Rect textRect2;
+    private Rect textPixelRect;
 
-    private Rect passRect2;
+    private Rect passPixelRect;
 
     private GUITexture rememberMeBox;
 
@@ -108,8 +108,8 @@ public class Login : MonoBehaviour
         this.login.transform.localScale = new Vector3(Screen.height / 480f / (Screen.width / 800f), this.login.transform.localScale.y, this.login.transform.localScale.z);
         float scaleX = this.login.transform.localScale.x;
         float scaledWidth = Screen.width / scaleX;
-        this.textRect2 = new Rect(this.textRect.x / scaleX * scaledWidth, this.textRect.y * Screen.height, this.textRect.width * scaledWidth, this.textRect.height * Screen.height);
-        this.passRect2 = new Rect(this.passRect.x / scaleX * scaledWidth, this.passRect.y * Screen.height, this.passRect.width * scaledWidth, this.passRect.height * Screen.height);
+        this.textPixelRect = new Rect(this.textRect.x / scaleX * scaledWidth, this.textRect.y * Screen.height, this.textRect.width * scaledWidth, this.textRect.height * Screen.height);
+        this.passPixelRect = new Rect(this.passRect.x / scaleX * scaledWidth, this.passRect.y * Screen.height, this.passRect.width * scaledWidth, this.passRect.height * Screen.height);
         this.userNameRect = new Rect((this.usernameField.position.x - this.usernameField.localScale.x * 0.5f) * Screen.width, (1 - this.usernameField.position.y - this.usernameField.localScale.y * 0.5f) * Screen.height, this.usernameField.localScale.x * Screen.width, this.usernameField.localScale.y * Screen.height);
         this.emailRect = new Rect((this.emailField.position.x - this.emailField.localScale.x * 0.5f) * Screen.width, (1 - this.emailField.position.y - this.emailField.localScale.y * 0.5f) * Screen.height, this.emailField.localScale.x * Screen.width, this.emailField.localScale.y * Screen.height);
         this.passwordRect = new Rect((this.passwordField.position.x - this.passwordField.localScale.x * 0.5f) * Screen.width, (1 - this.passwordField.position.y - this.passwordField.localScale.y * 0.5f) * Screen.height, this.passwordField.localScale.x * Screen.width, this.passwordField.localScale.y * Screen.height);
@@ -186,20 +186,16 @@ public class Login : MonoBehaviour
             {
                 this.guiStyle = GUI.skin.textField;
                 this.guiStyle.font = this.fnt;
-                GUIStyleState active = this.guiStyle.active;
-                GUIStyleState normal = this.guiStyle.normal;
-                GUIStyleState focused = this.guiStyle.focused;
-                GUIStyleState hover = this.guiStyle.hover;
-                hover.background = null;
-                active.background = normal.background = focused.background = null;
+                this.guiStyle.hover.background = null;
+                this.guiStyle.active.background = this.guiStyle.normal.background = this.guiStyle.focused.background = null;
                 this.guiStyle.border.right = 0;
                 this.guiStyle.fontSize = 24 * Screen.height / 480;
                 this.guiStyle.active.textColor = (this.guiStyle.focused.textColor = (this.guiStyle.normal.textColor = new Color(49f / 255f, 220f / 255f, 255f / 255f)));
             }
             if (this.login.gameObject.activeInHierarchy)
             {
-                this.userName = GUI.TextField(this.textRect2, this.userName, 25, this.guiStyle);
-                this.password = GUI.PasswordField(this.passRect2, this.password, "*"[0], 25, this.guiStyle);
+                this.userName = GUI.TextField(this.textPixelRect, this.userName, 25, this.guiStyle);
+                this.password = GUI.PasswordField(this.passPixelRect, this.password, "*"[0], 25, this.guiStyle);
             }
             else if (this.register.gameObject.activeInHierarchy)
             {
